@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class SpeedBoostPickup : MonoBehaviour
+{
+    void OnTriggerEnter2D(Collider2D other) {
+        if(other.tag =="Player")
+        {
+            Debug.Log("Player");
+            // Adding the component starts the boost, because SpeedBoost activates itself in Start.
+            if( other.gameObject.GetComponent<SpeedBoost>() == null)
+            {
+                other.gameObject.AddComponent<SpeedBoost>();
+            }
+            else
+            {
+                Destroy(gameObject);
+            }
+        }
+    }
+}
