@@ -21,6 +21,7 @@ public class AdMobManager : MonoBehaviour
     {
         Instance = this;
         DontDestroyOnLoad(gameObject);
+        StoreEvents.OnItemPurchased += ItemPurchased;
 
         if (PlayerPrefsBool.GetBool("RemoveAds"))
         {
@@ -140,6 +141,14 @@ public class AdMobManager : MonoBehaviour
             }
         }
         return restoreStatus;
+    }
+
+    void ItemPurchased(string itemId)
+    {
+        if (itemId == PurchasableAssets.NO_ADS.ItemId)
+        {
+            RemoveAdsPurchased();
+        }
     }
 
     public void RemoveAdsPurchased()

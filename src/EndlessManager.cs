@@ -161,6 +161,7 @@ public class EndlessManager : MonoBehaviour {
             // Saved rounded to whole metres. For example, 123.6 is stored as "124", and the next
             // run parses it back as 124.
             PlayerPrefs.SetString("EndlessHiScore", distanceCounter.ToString("F0"));
+            GooglePlayGame.AddSorceToLeaderboard("YOUR_LEADERBOARD_ID", long.Parse(PlayerPrefs.GetString("EndlessHiScore")));
         }
         gameOverDistanceText.text = "Distance\n" + distanceCounter.ToString("F0") + "m";
     }

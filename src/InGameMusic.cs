@@ -71,8 +71,8 @@ public class InGameMusic : MonoBehaviour
 
     public void MuteStatus()
     {
-        isMuted = AudioExtension.musicMuted;
         AudioExtension.MuteStatus(audioSource);
+        isMuted = AudioExtension.musicMuted;
     }
 
     public void UnMuteMusic()

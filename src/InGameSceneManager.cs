@@ -66,6 +66,6 @@ public class InGameSceneManager : MonoBehaviour {
 
     private void EndCutScene()
     {
-        Debug.Log("Hello");
+        StartCoroutine(PlayStreamingVideo(movPath[movIndex]));
     }
 }

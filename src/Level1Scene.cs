@@ -27,7 +27,8 @@ public class Level1Scene : MonoBehaviour {
 
     private void Start()
     {
-        
+        levelManager = FindObjectOfType<LevelManager>();
+        StartCoroutine("ScenePlayThroughCo");
     }
 
     // Update is called once per frame
@@ -35,9 +36,6 @@ public class Level1Scene : MonoBehaviour {
 		
 	}
 
-    /// <summary>
-    /// Started by name from elsewhere; Start here does nothing.
-    /// </summary>
     IEnumerator ScenePlayThroughCo()
     {                
 
@@ -50,7 +48,6 @@ public class Level1Scene : MonoBehaviour {
 
         yield return new WaitForSeconds(0.5f);
 
-        // levelManager is never assigned in this class, so this needs it set before it runs.
         levelManager.LevelCompleted();
     }
 

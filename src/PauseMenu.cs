@@ -30,6 +30,8 @@ public class PauseMenu : MonoBehaviour {
                 musicToggle.GetComponent<Image>().sprite = musicSprites[0];
                 musicIsPlaying = true;
             }
+            sfxIsPlaying = !AudioExtension.sfxMuted;
+            sfxToggle.GetComponent<Image>().sprite = speakerSprites[sfxIsPlaying ? 0 : 1];
             // The seventh child is shown only when MusicPlayerUnlocked is saved as true;
             // reordering the children changes which object this hides.
             if (!PlayerPrefsBool.GetBool("MusicPlayerUnlocked")) {
@@ -85,10 +87,12 @@ public class PauseMenu : MonoBehaviour {
 
     public void SFXState() {
         if (sfxIsPlaying == true) {
+            sfxIsPlaying = false;
             AudioExtension.MuteSFX (audioS);
             sfxToggle.GetComponent<Image>().sprite = speakerSprites[1];
         }
         else {
+            sfxIsPlaying = true;
             AudioExtension.MuteSFX (audioS);
             sfxToggle.GetComponent<Image>().sprite = speakerSprites[0];
         }

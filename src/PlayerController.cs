@@ -188,7 +188,8 @@ public class PlayerController : MonoBehaviour
 
         }
 
-        Move(CrossPlatformInputManager.GetAxis("Horizontal"));
+        // The arrow buttons move the player as the joystick does.
+        Move(directionalTouchInput != 0 ? directionalTouchInput : CrossPlatformInputManager.GetAxis("Horizontal"));
 
         //Touch Input for Mobile
         if (touchJump && canJump)

@@ -32,6 +32,7 @@ public class PlayerHealthManager : MonoBehaviour
         fullHealth = true;
 
         levelManager = FindObjectOfType<LevelManager>();
+        healthSilder = GameObject.Find("HealthBar").GetComponent<UnityEngine.UI.Slider>();
 
         UpdateHealthStatus();
 	}
@@ -96,6 +97,8 @@ public class PlayerHealthManager : MonoBehaviour
 
     private void UpdateHealthStatus()
     {
+        healthSilder.maxValue = maxHealth;
+        healthSilder.value = health;
     }
 
     /// <summary>

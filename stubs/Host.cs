@@ -175,7 +175,7 @@ namespace UnityEngine
 
             foreach (MonoBehaviour b in Running())
             {
-                if (b.started || !Running(b)) continue;
+                if (b.started || !Running(b) || pendingDestroy.Contains(b) || Destroying(b.gameObject)) continue;
                 b.started = true;
                 object result = Call(b, "Start", new object[0]);
                 if (result is IEnumerator routine) StartCoroutine(b, routine, null);
@@ -220,6 +220,12 @@ namespace UnityEngine
         }
 
         static bool Running(MonoBehaviour b) { return b && b.enabled && b.awoken && b.gameObject.inScene && b.gameObject.activeInHierarchy; }
+
+        /// <summary>As Unity: a behaviour destroyed before its first frame never starts.</summary>
+        static bool Destroying(GameObject g)
+        {
+            return pendingDestroy.Contains(g) || (g.transform.parent != null && Destroying(g.transform.parent.gameObject));
+        }
 
         static bool Ready(Coroutine c)
         {

@@ -34,6 +34,14 @@ public abstract class GameTest
 
     protected static bool Logged(string line) { return Host.log.Contains(line); }
 
+    /// <summary>Taps the active Button of that name, as the example does.</summary>
+    protected static void Tap(string name)
+    {
+        System.Linq.Enumerable.First(UnityEngine.Object.FindObjectsOfType<Button>(), b => b.enabled && b.name == name).onClick.Invoke();
+    }
+
+    protected static GameObject Find(string name) { return GameObject.Find(name); }
+
     /// <summary>The first scene with its services, run for a second.</summary>
     protected static void Boot()
     {
