@@ -121,17 +121,15 @@ public static class FirstScene
         GameObject canvas = Object("Canvas");
         MainMenu menu = canvas.AddComponent<MainMenu>();
         menu.tapButton = Button("OpenMenu", canvas, menu.OpenMenu).gameObject;
+        Button("PlayGame", canvas, menu.PlayGame);
+        Button("OpenLevelSelectMenu", canvas, menu.OpenLevelSelectMenu);
+        Button("OpenMiniGamesMenu", canvas, menu.OpenMiniGamesMenu);
+        Button("MusicPlayer", canvas, menu.MusicPlayer);
+        Button("OpenLeaderBoard", canvas, menu.OpenLeaderBoard);
+        Button("UnlockNextLevel", canvas, menu.UnlockNextLevel);
+        // The tap button opens the panel with ads or the one without.
         menu.menus = new[] { Object("AdsMenu", canvas, false), Object("NoAdsMenu", canvas, false) };
-        foreach (GameObject m in menu.menus)
-        {
-            Button("PlayGame", m, menu.PlayGame);
-            Button("OpenLevelSelectMenu", m, menu.OpenLevelSelectMenu);
-            Button("OpenMiniGamesMenu", m, menu.OpenMiniGamesMenu);
-            Button("MusicPlayer", m, menu.MusicPlayer);
-            Button("OpenLeaderBoard", m, menu.OpenLeaderBoard);
-            Button("OpenRestoreStatus", m, menu.OpenRestoreStatus);
-            Button("UnlockNextLevel", m, menu.UnlockNextLevel);
-        }
+        foreach (GameObject m in menu.menus) Button("OpenRestoreStatus", m, menu.OpenRestoreStatus);
         Button("BuyRemoveAds", menu.menus[0], adMob.BuyRemoveAds);
 
         menu.promptScreen = Object("PromptScreen", canvas, false);

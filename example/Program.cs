@@ -5,7 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The start: hosts the first scene on the stand-in engine, then taps each WORD given, as a
-/// finger would, on the active Button of that name, a second of frames after each.
+/// finger would, on the active Button of that name; prints the visible texts and buttons, then
+/// runs a second of frames.
 /// Usage: dotnet run --project example -- WORD...
 /// </summary>
 public static class Program
@@ -27,9 +28,10 @@ public static class Program
                 continue;
             }
             button.onClick.Invoke();
-            Host.Run(1f);
             foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && t.text != string.Empty))
                 Console.WriteLine("  [" + text.name + "] " + text.text.Replace("\n", " / "));
+            Console.WriteLine("  buttons: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.enabled).Select(b => b.name)));
+            Host.Run(1f);
         }
         return 0;
     }

@@ -120,8 +120,8 @@ public class MusicPlayer : MonoBehaviour
             //if main menu, go back to the main menu loop
             else
             {
-                InGameMusic.Instance.MainMenu();
                 tracks.iPlayerInUse = false;
+                InGameMusic.Instance.MainMenu();
             }
         }
 
