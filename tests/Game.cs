@@ -145,3 +145,39 @@ public abstract class GameTest
         return s;
     }
 }
+
+/// <summary>Scene pieces shared by the level tests.</summary>
+public static class Pieces
+{
+    /// <summary>A LevelNScene on the level's LevelInGameScene object, wired as its scene would.</summary>
+    public static T Scene<T>(GameObject levelScene, GameObject player, ScreenFader fader, params string[] movies) where T : MonoBehaviour
+    {
+        T scene = levelScene.AddComponent<T>();
+        Set(scene, "movPath", movies);
+        Set(scene, "screenFader", fader);
+        Set(scene, "player", player);
+        Set(scene, "mainHUD", FirstScene.Object("MainHUD"));
+        if (Camera.main != null)
+        {
+            Set(scene, "sceneCamera", Camera.main.transform);
+            Set(scene, "sceneCamera", Camera.main.GetComponent<CameraContoller>());
+            Set(scene, "sceneCamera", Camera.main.gameObject);
+        }
+        return scene;
+    }
+
+    static void Set(object target, string field, object value)
+    {
+        System.Reflection.FieldInfo f = target.GetType().GetField(field);
+        if (f != null && f.FieldType.IsInstanceOfType(value)) f.SetValue(target, value);
+    }
+
+    /// <summary>The goal trigger of a level.</summary>
+    public static GameObject Finish(bool cutSceneEnding)
+    {
+        GameObject finish = FirstScene.Object("LevelFinish");
+        finish.AddComponent<BoxCollider2D>().isTrigger = true;
+        finish.AddComponent<LevelFinish>().cutSceneEnding = cutSceneEnding;
+        return finish;
+    }
+}
