@@ -150,6 +150,30 @@ public class ModeTests : GameTest
         Assert.Contains(tiles, t => t.transform.position.x > e.player.transform.position.x);
     }
 
+    [Fact]
+    public void Endless_DayCycleAndClouds()
+    {
+        Boot();
+        Endless e = LoadEndless();
+        DayCycle sky = null;
+        Host.Build(() =>
+        {
+            sky = Obj("Sky").AddComponent<DayCycle>();
+            sky.skyOrder = new[] { Obj("Top").AddComponent<SpriteRenderer>(), Obj("Bottom").AddComponent<SpriteRenderer>() };
+            CloudMovement clouds = Obj("Clouds").AddComponent<CloudMovement>();
+            clouds.backgroundSize = 20f;
+            for (int i = 0; i < 3; i++) Obj("Cloud" + i, clouds.gameObject).transform.localPosition = new Vector3(20f * i, 0f, 0f);
+        });
+        Host.Frame();
+        Assert.Equal((Color)new Color32(0, 173, 239, 255), sky.skyOrder[0].color);
+        e.manager.distanceCounter = 0f;
+        e.player.transform.position = new Vector3(73f, 0f, 0f);
+        Host.Run(0.1f);
+        Assert.Equal(254, ((Color32)sky.skyOrder[0].color).a);
+        Assert.Equal(118, ((Color32)sky.skyOrder[1].color).a);
+        Assert.Equal(60f, Find("Cloud0").transform.localPosition.x);
+    }
+
     class Survival
     {
         public GameObject player;
