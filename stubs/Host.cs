@@ -61,7 +61,7 @@ namespace UnityEngine
             PlayerPrefs.prefs.Clear();
             Input.Clear();
             Input.axes.Clear();
-            Random.InitState(Environment.TickCount);
+            Random.InitState(0);
             UnityStandardAssets.CrossPlatformInput.Joystick.resetPosition = false;
             admob.Admob.Reset();
             Soomla.Store.SoomlaStore.Reset();
