@@ -77,7 +77,6 @@ namespace GooglePlayGames.BasicApi
 
     public class LeaderboardScoreData
     {
-        public bool Valid { get; internal set; }
         public IScore[] Scores { get; internal set; }
         public IScore PlayerScore { get; internal set; }
     }
@@ -198,7 +197,6 @@ namespace GooglePlayGames
             IScore[] ranked = Ranked(board);
             callback(new LeaderboardScoreData
             {
-                Valid = ranked.Length > 0,
                 Scores = ranked.Take(rowCount).ToArray(),
                 PlayerScore = ranked.FirstOrDefault(s => s.userID == local.id) ?? new Score { userID = local.id }
             });
@@ -214,7 +212,6 @@ namespace admob
 
     public static class AdmobEvent
     {
-        public const string onAdLoaded = "onAdLoaded";
         public const string onAdOpened = "onAdOpened";
         public const string onAdClosed = "onAdClosed";
     }
@@ -274,15 +271,8 @@ namespace Soomla.Store
 {
     public class LifetimeVG
     {
-        public LifetimeVG(string name, string description, string itemId)
-        {
-            Name = name;
-            Description = description;
-            ItemId = itemId;
-        }
+        public LifetimeVG(string name, string description, string itemId) { ItemId = itemId; }
 
-        public string Name { get; }
-        public string Description { get; }
         public string ItemId { get; }
     }
 

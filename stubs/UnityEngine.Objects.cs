@@ -245,7 +245,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform parentTransform;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -280,8 +280,6 @@ namespace UnityEngine
         public Transform GetChild(int index) { return children[index]; }
 
         public Transform Find(string name) { return children.FirstOrDefault(c => c.gameObject.name == name); }
-
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
 
     public class RectTransform : Transform { }

@@ -152,14 +152,10 @@ namespace UnityEngine
     }
 
     /// <summary>The host has no network: every request ends with an error.</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
-        public WWW(string url) { this.url = url; }
+        public WWW(string url) { }
 
-        public string url { get; }
         public string error { get { return "Cannot resolve destination host"; } }
-        public bool isDone { get { return true; } }
-
-        public void Dispose() { }
     }
 }

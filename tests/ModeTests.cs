@@ -284,7 +284,7 @@ public class ModeTests : GameTest
         s.manager.PlayerDeath();
         Host.Run(1f);
         Assert.False(s.manager.newHighScore.activeSelf);
-        Assert.Equal("HiScore: 1", "HiScore: " + PlayerPrefs.GetString("SurvivalHiScore"));
+        Assert.Equal("1", PlayerPrefs.GetString("SurvivalHiScore"));
     }
 
     [Fact]

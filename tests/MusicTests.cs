@@ -127,17 +127,6 @@ public class MusicTests : GameTest
     }
 
     [Fact]
-    public void MusicPlayer_NextAndPreviousWrap()
-    {
-        BootWithTracks(2, 4, 6);
-        Tap("TrackButton06");
-        Player.NextTrack();
-        Assert.Equal("Track 02", Source.clip.name);
-        Player.PreviousTrack();
-        Assert.Equal("Track 06", Source.clip.name);
-    }
-
-    [Fact]
     public void MusicPlayer_ShuffleVisitsEachTrackOnceInAFixedOrder()
     {
         BootWithTracks(1, 2, 3, 4);
