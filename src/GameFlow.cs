@@ -107,6 +107,7 @@ public class GameFlow : MonoBehaviour
         // DeleteAll erases every saved key, including the survival high score and ticket flags,
         // not just level unlocks.
         PlayerPrefs.DeleteAll();
+        ticketPieces = 0;
         foreach (Level level in levels)
         {
             level.isUnlocked = false;
@@ -164,8 +165,7 @@ public class GameFlow : MonoBehaviour
 
     public void TicketAcquired()
     {
-        // Unlocks the last level when the count reaches exactly ticketPiecesNeeded (10). The count
-        // lives in memory, while the per-level flag is saved.
+        // Unlocks the last level when the count reaches exactly ticketPiecesNeeded (10).
         ticketPieces++;
         PlayerPrefsBool.SetBool(currentLevel.levelName + "Ticket", true);
         if (ticketPieces == ticketPiecesNeeded)
@@ -188,6 +188,11 @@ public class GameFlow : MonoBehaviour
                 Level level = new Level();
                 level.levelName = Regex.Replace(line[i], @"\t|\n|\r| ", string.Empty);
                 level.isUnlocked = PlayerPrefsBool.GetBool(level.levelName + " IsUnlocked");
+                // Pieces won in earlier launches count toward the last level.
+                if (PlayerPrefsBool.GetBool(level.levelName + "Ticket"))
+                {
+                    ticketPieces++;
+                }
                 levels.Add(level);
 
                 // The first line of the file is the starting level and is always unlocked.

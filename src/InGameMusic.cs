@@ -60,6 +60,7 @@ public class InGameMusic : MonoBehaviour
     }
     public void LevelMusicPlay()
     {
+        audioSource.loop = true;
         AudioExtension.PlayMusic(audioSource);
         levelTrackChanged = false; 
     }

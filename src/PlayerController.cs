@@ -317,6 +317,7 @@ public class PlayerController : MonoBehaviour
             joystickSprite.position = new Vector2(joystickOriginalPos, joystickSprite.position.y);
             Joystick.ResetJoystick();
             CrossPlatformInputManager.SetAxisZero("Horizontal");
+            directionalTouchInput = 0;
         }
     }
 

@@ -139,12 +139,14 @@ public class SceneSwitch : MonoBehaviour
         }
 
         // When exiting past more than one room, the player is placed 2.5 units right of the door
-        // used to enter; otherwise 2.5 units left of the first door and the count resets.
+        // used to enter and the count drops by one; otherwise 2.5 units left of the first door and
+        // the count resets.
         if (exiting)
         {
             if (roomsEntered > 1)
             {
                 player.transform.position = new Vector2(doorEnterPosition.x + 2.5f, playerY);
+                roomsEntered--;
                 roomExit.transform.position = doorExitPos;
                 roomExit.SetActive(true);
             }

@@ -151,11 +151,11 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>The host has no network: every request ends with an error.</summary>
+    /// <summary>A request answers from the host's network: an error only when it is not reachable.</summary>
     public class WWW
     {
         public WWW(string url) { }
 
-        public string error { get { return "Cannot resolve destination host"; } }
+        public string error { get { return Host.internetReachability == NetworkReachability.NotReachable ? "Cannot resolve destination host" : null; } }
     }
 }

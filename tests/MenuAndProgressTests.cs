@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using GooglePlayGames;
 using Soomla.Store;
 using UnityEngine;
@@ -23,8 +24,10 @@ public class MenuAndProgressTests : GameTest
         Host.Frame();
         Assert.False(copy);
 
+        Host.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Host.LoadScene("Level01World");
         Host.Run(6f);
+        Assert.True(InternetChecker.Instance.hasInternet);
         Assert.True(first);
         Assert.True(AdMobManager.Instance);
         Assert.True(InternetChecker.Instance);
@@ -204,5 +207,32 @@ public class MenuAndProgressTests : GameTest
         for (int i = 0; i < 9; i++) GameFlow.Instance.TicketAcquired();
         Assert.False(GameFlow.Instance.GetAllLevel()[10].isUnlocked);
         Assert.True(PlayerPrefsBool.GetBool("Level01WorldTicket"));
+    }
+
+    [Fact]
+    public void GameFlow_TicketsFromEarlierLaunchesCountUntilANewGame()
+    {
+        Boot();
+        GameFlow flow = GameFlow.Instance;
+        List<Level> levels = flow.GetAllLevel();
+        for (int i = 0; i < 5; i++) PlayerPrefsBool.SetBool(levels[i].levelName + "Ticket", true);
+        GameFlow._instance = null;
+        flow = GameFlow.Instance;
+        flow.ResetAllData();
+        for (int i = 5; i < 10; i++)
+        {
+            flow.SetLevel(levels[i].levelName);
+            flow.TicketAcquired();
+        }
+        Assert.False(flow.GetAllLevel()[10].isUnlocked);
+
+        GameFlow._instance = null;
+        flow = GameFlow.Instance;
+        for (int i = 0; i < 5; i++)
+        {
+            flow.SetLevel(levels[i].levelName);
+            flow.TicketAcquired();
+        }
+        Assert.True(flow.GetAllLevel()[10].isUnlocked);
     }
 }

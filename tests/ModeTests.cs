@@ -108,8 +108,8 @@ public class ModeTests : GameTest
     [Fact]
     public void Endless_WithAdsOnlineRestartWaitsForTheInterstitial()
     {
+        Host.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Boot();
-        InternetChecker.Instance.hasInternet = true;
         Tap("OpenMenu");
         Tap("OpenMiniGamesMenu");
         Endless e = LoadEndless();

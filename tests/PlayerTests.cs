@@ -47,7 +47,7 @@ public class PlayerTests : GameTest
         Host.Frame();
         Assert.Equal(-9f, Body2D.velocity.x);
         Assert.Equal(-1f, player.transform.localScale.x);
-        Object.FindObjectOfType<TouchControls>().UnPressedArrow();
+        Controller.StopMovement();
         Host.Frame();
         Assert.Equal(0f, Body2D.velocity.x);
         Assert.Equal(-1f, player.transform.localScale.x);

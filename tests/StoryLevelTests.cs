@@ -31,9 +31,8 @@ public class StoryLevelTests : GameTest
     [Fact]
     public void J8_Ads()
     {
-        Boot();
-        InternetChecker.Instance.hasInternet = true;
         Host.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Boot();
         Tap("OpenLevelSelectMenu");
         Story s = Level("Level01World");
         s.manager.LevelCompleted();
@@ -136,6 +135,7 @@ public class StoryLevelTests : GameTest
     [Fact]
     public void J13_Pause()
     {
+        PlayerPrefsBool.SetBool("Track 01", true);
         Boot();
         PauseMenu pause = null;
         Story s = Level("Level02World", l => pause = Pause(Obj("HUD")));
@@ -160,6 +160,15 @@ public class StoryLevelTests : GameTest
         Assert.True(s.player.GetComponent<PlayerHealthManager>().isInvicible);
         pause.OpenIpod();
         Assert.True(Find("IPlayer").activeSelf);
+        // An iPod track paused and the iPod closed: the level's own track comes back looping.
+        Tap("TrackButton01");
+        Tap("UpDown");
+        Tap("PlayAudio");
+        pause.OpenIpod();
+        pause.ReturnToGame();
+        Host.Run(60f);
+        Assert.Equal("Track 02", InGameMusic.Instance.audioSource.clip.name);
+        Assert.True(InGameMusic.Instance.audioSource.isPlaying);
 
         PlayerPrefsBool.SetBool("MusicPlayerUnlocked", true);
         pause.RestartLevel();

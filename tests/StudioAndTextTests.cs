@@ -104,20 +104,21 @@ public class StudioAndTextTests : GameTest
     {
         Boot();
         SceneSwitch rooms = null;
-        GameObject red = null, green = null;
+        GameObject red = null, green = null, roomB = null;
         Story s = Level("Level10World", l =>
         {
             GameObject studio = Obj("Studio");
             studio.AddComponent<AudioSource>().clip = Host.Clip("DoorSlide", 1f);
             rooms = Obj("SceneSwitch").AddComponent<SceneSwitch>();
             rooms.doorState = new[] { Host.Sprite("DoorShut"), Host.Sprite("DoorOpen") };
-            rooms.rooms = new[] { Obj("MainStudio"), Obj("RedRoom", null, false), Obj("GreenRoom", null, false) };
+            rooms.rooms = new[] { Obj("MainStudio"), Obj("RedRoom", null, false), Obj("GreenRoom", null, false), Obj("RoomB", null, false) };
             for (int i = 0; i < 3; i++) Obj("RedSection" + i, rooms.rooms[1]);
             rooms.currentRoom = rooms.rooms[0];
             rooms.roomContents = new[] { Obj("RedRoomContent", null, false) };
             rooms.fadeOverlay = Obj("RoomFade", null, false).AddComponent<Image>();
             red = Door("RedRoom", "StudioRoomTrigger", rooms, studio);
             green = Door("GreenRoom", "StudioRoomTrigger", rooms, studio);
+            roomB = Door("RoomB", "StudioRoomTrigger", rooms, studio);
             rooms.roomExit = Door("Exit", "MainStudioTrigger", rooms, studio);
             GameObject icon = Obj("KeyCardIcon");
             icon.AddComponent<Animation>();
@@ -145,11 +146,24 @@ public class StudioAndTextTests : GameTest
         Assert.Equal(0f, red.transform.position.x);
         Assert.False(s.player.GetComponent<PlayerHealthManager>().isInvicible);
 
+        // RedRoom -> RoomB, then Exit back to RedRoom: right of the RoomB door, Exit shown.
+        Host.TriggerEnter(roomB, s.player);
+        Host.PressKey(KeyCode.J);
+        Host.Run(1.5f);
+        Assert.True(rooms.rooms[3].activeSelf);
+        Host.TriggerEnter(rooms.roomExit, s.player);
+        Host.PressKey(KeyCode.J);
+        Host.Run(1.5f);
+        Assert.True(rooms.rooms[1].activeSelf);
+        Assert.Equal(-3.8f + 2.5f, s.player.transform.position.x, 3);
+        Assert.True(rooms.roomExit.activeSelf);
+
         Host.TriggerEnter(rooms.roomExit, s.player);
         Host.PressKey(KeyCode.J);
         Host.Run(1.5f);
         Assert.True(Find("MainStudio").activeSelf);
         Assert.False(rooms.rooms[1].activeSelf);
         Assert.Equal(-2.5f, s.player.transform.position.x, 3);
+        Assert.False(rooms.roomExit.activeSelf);
     }
 }
