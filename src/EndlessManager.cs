@@ -104,9 +104,11 @@ public class EndlessManager : MonoBehaviour {
             Debug.Log("YEEEAAA");
             if (InternetChecker.Instance.hasInternet ) {
                 AdMobManager.Instance.HideBannerAd();
+                // The scene is not reloaded here; ReloadScene runs when the interstitial closes. It
+                // is subscribed again, once, in case the connection came after Start.
+                Unsubscribe();
+                AdMobManager.Instance.EventInterstitalWatched += ReloadScene;
                 AdMobManager.Instance.ShowInterstitialAd();
-                // The scene is not reloaded here; the interstitial event subscription in Start
-                // does that.
                 gameOverScreen.SetActive(false);
             } else {
                 // call offlineAd Manager show ad then set gameovervscreen to false
@@ -122,9 +124,9 @@ public class EndlessManager : MonoBehaviour {
 
     public void MainMenu () {
         Time.timeScale = 1f;
+        Unsubscribe();
         if (!AdMobManager.Instance.removeAds && InternetChecker.Instance.hasInternet) { 
             AdMobManager.Instance.HideBannerAd();
-            Unsubscribe();
             AdMobManager.Instance.MiniGameUnsubscribe();
         }
         InGameMusic.Instance.MainMenu();
@@ -167,9 +169,7 @@ public class EndlessManager : MonoBehaviour {
     }
 
     public void ReloadScene () {
-        if (InternetChecker.Instance.hasInternet) {
-            Unsubscribe();
-        }
+        Unsubscribe();
         SceneManager.LoadScene("Endless");
     }
 

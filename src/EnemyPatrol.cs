@@ -49,6 +49,8 @@ public class EnemyPatrol : MonoBehaviour {
         if (!survivalMode) {// IF NOT IN SURVIVAL MODE
             if (!notAtEdge) {
                 moveRight = !moveRight;
+                // Turned once until the next physics step checks the edge again.
+                notAtEdge = true;
             }
             if (moveRight) {
                 // Scale is the opposite of EnemyMovement: moving right uses -1.

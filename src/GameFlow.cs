@@ -124,9 +124,9 @@ public class GameFlow : MonoBehaviour
     {
         for (int i = levels.IndexOf(currentLevel); i < levels.Count; i++)
         {
-            // The second-to-last entry ends the story. Finishing it unlocks the music player and
-            // returns to the main menu. The last entry is reached only through tickets.
-            if (currentLevel.levelName == levels[levels.Count - 2].levelName)
+            // The second-to-last entry ends the story. Finishing it, or the last entry (reached
+            // only through tickets), unlocks the music player and returns to the main menu.
+            if (i >= levels.Count - 2)
             {
                 if (!PlayerPrefsBool.GetBool("MusicPlayerUnlocked"))
                 {
@@ -134,7 +134,7 @@ public class GameFlow : MonoBehaviour
                 }
                 InGameMusic.Instance.MainMenu();
                 SceneManager.LoadScene("MainMenu");
-
+                break;
             }
             else
             {
@@ -181,9 +181,9 @@ public class GameFlow : MonoBehaviour
         string[] line = levelFlow.text.Split('\n');
         for (int i = 0; i < line.Length; i++)
         {
-            // Only lines with no leading spaces become levels. Tabs are not trimmed here, so a
-            // tab-indented line still counts.
-            if (line[i].Length - line[i].TrimStart(' ').Length == 0)
+            // Only lines with no leading spaces become levels; blank lines do not. Tabs are not
+            // trimmed here, so a tab-indented line still counts.
+            if (line[i].Length - line[i].TrimStart(' ').Length == 0 && line[i].Trim().Length > 0)
             {
                 Level level = new Level();
                 level.levelName = Regex.Replace(line[i], @"\t|\n|\r| ", string.Empty);

@@ -75,8 +75,7 @@ public class GooglePlayGame : MonoBehaviour
           LeaderboardCollection.Public,
           LeaderboardTimeSpan.AllTime,
           (data) => {
-              // Concatenating data.Scores shows the array's type name rather than each score.
-              mStatus = "Leaderboard:\n " + data.Scores + "\nValue " + data.PlayerScore.value;
+              mStatus = "Leaderboard:\n " + string.Join("\n ", System.Array.ConvertAll(data.Scores, score => score.formattedValue)) + "\nValue " + data.PlayerScore.value;
           });
     }
     private IUserProfile FindUser(IUserProfile[] users, string userid)

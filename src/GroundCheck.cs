@@ -3,6 +3,8 @@ using UnityEngine;
 public class GroundCheck : MonoBehaviour
 {
     private PlayerController controller;
+    // Ground colliders touched now; walking onto the next one enters it before the last exits.
+    private int groundContacts;
 
     // Start is called before the first frame update
     void Start()
@@ -22,6 +24,7 @@ public class GroundCheck : MonoBehaviour
         if (other.tag == "GroundCollider") {
             // Landing on any GroundCollider clears both jump flags, so a jump and a double jump
             // are available again.
+            groundContacts++;
             controller.isGrounded = true;
             controller.jumped = false;
             controller.doubleJumped = false;
@@ -30,7 +33,8 @@ public class GroundCheck : MonoBehaviour
 
     void OnTriggerExit2D (Collider2D other) {
         if (other.tag == "GroundCollider") {
-            controller.isGrounded = false;
+            groundContacts--;
+            controller.isGrounded = groundContacts > 0;
         }
     }
 }

@@ -39,6 +39,7 @@ public class InternetChecker : MonoBehaviour
             {
                 hasInternet = true;
             }
+            internet.Dispose();
             yield return new WaitForSeconds(5);
         }
     }

@@ -39,13 +39,14 @@ public class LeaderBoard : MonoBehaviour {
         // A new leaderboard object for every load, so an earlier callback still holds its own
         // board.
         leaderBoard = PlayGamesPlatform.Instance.CreateLeaderboard();
+        ILeaderboard board = leaderBoard;
         leaderBoard.id = "YOUR_LEADERBOARD_ID";
         leaderBoard.userScope = UserScope.Global;
         leaderBoard.LoadScores((ok) =>
         {
             if (ok)
             {
-                LoadUsersAndDisplay(leaderBoard);
+                LoadUsersAndDisplay(board);
             }
             else
             {
@@ -60,13 +61,14 @@ public class LeaderBoard : MonoBehaviour {
         leaderboardText.text = "Leaderboard loading";
         
         leaderBoard = PlayGamesPlatform.Instance.CreateLeaderboard();
+        ILeaderboard board = leaderBoard;
         leaderBoard.id = "YOUR_LEADERBOARD_ID";
         leaderBoard.userScope = UserScope.FriendsOnly;
         leaderBoard.LoadScores((ok) =>
         {
             if (ok)
             {
-                LoadUsersAndDisplay(leaderBoard);
+                LoadUsersAndDisplay(board);
             }
             else
             {
@@ -104,7 +106,7 @@ public class LeaderBoard : MonoBehaviour {
         Social.LoadUsers(userIds.ToArray(), (users) =>
         {
             leaderboardTitle.text = lb.title;
-            string status = "Leaderboard loading: ";
+            string status = string.Empty;
             leaderboardText.text = status;
            
             //loop

@@ -146,6 +146,9 @@ public class LevelManager : MonoBehaviour
             levelComplete.SetActive(false);
             if (Application.internetReachability != NetworkReachability.NotReachable)
             {
+                // Subscribed again, once, in case the connection came after Start.
+                Unsubscribe();
+                AdMobManager.Instance.InterstitalWatched += InterstitialPath;
                 AdMobManager.Instance.ShowInterstitialAd();
             }
             else
@@ -164,20 +167,17 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public void PlayNextLevel()
     {
-        if (!AdMobManager.Instance.removeAds && InternetChecker.Instance.hasInternet)
-        {
-            Unsubscribe();
-        }
+        Unsubscribe();
         GameFlow.Instance.FindNextLevel();
     }
 
     public void Quit()
     {
+        Unsubscribe();
         if (!AdMobManager.Instance.removeAds && InternetChecker.Instance.hasInternet)
         {
             AdMobManager.Instance.HideBannerAd();
             AdMobManager.Instance.StoryAdUnsubscribe();
-            Unsubscribe();
         }
         InGameMusic.Instance.MainMenu();
         SceneManager.LoadScene("MainMenu");

@@ -39,7 +39,7 @@ public class LevelSelect : MonoBehaviour {
                     else
                     {
                         levels[i].transform.GetChild(0).gameObject.SetActive(true);
-                        levels[i].GetComponent<Button>().onClick.RemoveListener(delegate { LevelLoadListener(lvl.levelName); });
+                        levels[i].GetComponent<Button>().onClick.RemoveAllListeners();
                         break;
                     }
                 }

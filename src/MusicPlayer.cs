@@ -188,14 +188,14 @@ public class MusicPlayer : MonoBehaviour
                 trackButtons[trackIndex].GetComponent<MusicTrackButton>().trackLength = track.trackLength;
                 trackButtons[trackIndex].GetComponent<MusicTrackButton>().padlock.SetActive(false);
 
-                // A listener is added on every call, so repeated setups stack handlers on the same
-                // button.
+                // Listeners of an earlier setup are removed first, so one press plays the track once.
+                trackButtons[trackIndex].GetComponent<MusicTrackButton>().button.onClick.RemoveAllListeners();
                 trackButtons[trackIndex].GetComponent<MusicTrackButton>().button.onClick.AddListener(delegate { PlayTrackListener(track.trackName); });
             }
             else
             {
                 trackButtons[trackIndex].GetComponent<MusicTrackButton>().padlock.SetActive(true);
-                trackButtons[trackIndex].GetComponent<MusicTrackButton>().button.onClick.RemoveListener(delegate { PlayTrackListener(track.trackName); });
+                trackButtons[trackIndex].GetComponent<MusicTrackButton>().button.onClick.RemoveAllListeners();
             }
 
             trackIndex++;
@@ -249,8 +249,7 @@ public class MusicPlayer : MonoBehaviour
 
         for (int i = 0; i < audioClipTracks.Count; i++)
         {
-            // Contains, not equality, so the first clip whose name includes the given text wins.
-            if (audioClipTracks[i].name.Contains(name))
+            if (audioClipTracks[i].name == name)
             {
                 audioSource.clip = audioClipTracks[i];
 
@@ -337,6 +336,11 @@ public class MusicPlayer : MonoBehaviour
         audioSource.timeSamples = (int)audioTimeScrubber.value * audioSource.clip.frequency;
 
         PlayAudio();
+        // PlayAudio leaves music not chosen in this player alone; it resumes at the new position.
+        if (!tracks.iPlayerInUse)
+        {
+            audioSource.UnPause();
+        }
     }
 
     public void VolumeHeadGrabbed()
@@ -365,15 +369,15 @@ public class MusicPlayer : MonoBehaviour
 
     public void UpdateAudioTime()
     {
-        // Below 58 the value is divided by 100 and from 58 up by 60, e.g. 30 shows "0.30" and 90
-        // shows "1.50".
+        // Shown as minutes.seconds: below 58 the value is divided by 100, from 58 up the whole
+        // minutes are added to the leftover seconds over 100, e.g. 30 shows "0.30" and 90 "1.30".
         if(audioTimeScrubber.value < 58)
         {
             audioTime.text = (audioTimeScrubber.value/100).ToString("F2");
         }
         else if(audioTimeScrubber.value >= 58)
         {
-            audioTime.text = (audioTimeScrubber.value / 60).ToString("F2");
+            audioTime.text = (Mathf.Floor(audioTimeScrubber.value / 60) + audioTimeScrubber.value % 60 / 100).ToString("F2");
         }
     }
 
@@ -466,6 +470,8 @@ public class MusicPlayer : MonoBehaviour
         // Uses the level index as the track index, so levelMusic order has to match level order.
         musicTracks[GameFlow.Instance.GetLevelIndex()].isUnlocked = true;
         PlayerPrefsBool.SetBool(musicTracks[GameFlow.Instance.GetLevelIndex()].trackName, true);
+        // Rebuilt from the saved unlocks, so the new track's clip can be played at once.
+        SetUpTracks();
     }
     #endregion
 
@@ -475,8 +481,8 @@ public class MusicPlayer : MonoBehaviour
     {
         audioTimeMax = audioSource.clip.length;
         audioTimeCurrent = 0;
-        // The new clip starts wherever the scrub slider is set, not at zero, unless the slider is
-        // at 0.
+        // The new clip starts at its beginning, with the scrub slider back at 0.
+        audioTimeScrubber.value = 0;
         audioSource.timeSamples = (int)audioTimeScrubber.value * audioSource.clip.frequency;
     }
 
@@ -534,8 +540,13 @@ public class MusicPlayer : MonoBehaviour
         {
             shuffle.sprite = shuffles[0];
             Debug.Log("ShuffleOff");
+            StopCoroutine("ShuffleSetUp");
             // Maps the shuffle position back to a list index so normal next and previous carry on
-            // from the current song.
+            // from the current song. Before the order is built there is nothing to map.
+            if (currentTrack >= shuffleOrder.Count)
+            {
+                return;
+            }
             currentTrack = shuffleOrder[currentTrack];
             Debug.Log("New Current Track: " + audioSource.clip.name + " / ShuffleCurrentTrack" + shuffleOrder[currentTrack]);
         }

@@ -211,7 +211,9 @@ public class PlayerController : MonoBehaviour
                                 // jump.
                                 if (!IsPointerOverUIObject())
                                 {
+                                    // One jump a frame, however many touches began in it.
                                     Jump();
+                                    break;
                                 }
                             }
                         }

@@ -19,7 +19,7 @@ public class Skateboard : MonoBehaviour {
     {
         if(other.gameObject.layer == LayerMask.NameToLayer("Grounded"))
         {
-            other.gameObject.GetComponent<PlayerController>().isGrounded = true;
+            FindObjectOfType<PlayerController>().isGrounded = true;
         }
     }
 }

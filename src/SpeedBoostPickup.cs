@@ -6,15 +6,17 @@ public class SpeedBoostPickup : MonoBehaviour
         if(other.tag =="Player")
         {
             Debug.Log("Player");
-            // Adding the component starts the boost, because SpeedBoost activates itself in Start.
+            // Adding the component starts the boost, because SpeedBoost activates itself in Start;
+            // a boost already running starts over. The pickup is used up either way.
             if( other.gameObject.GetComponent<SpeedBoost>() == null)
             {
                 other.gameObject.AddComponent<SpeedBoost>();
             }
             else
             {
-                Destroy(gameObject);
+                other.gameObject.GetComponent<SpeedBoost>().ActivateSpeedBoost();
             }
+            Destroy(gameObject);
         }
     }
 }

@@ -104,6 +104,7 @@ public class StudioRoomSelect : MonoBehaviour
                     }else if(hit.collider.gameObject.tag == "ElevatorTrigger" && hit.collider.gameObject.name == gameObject.name)
                     {
                         StartCoroutine("CallingElevator");
+                        clickable = false;
                     }
                   
 
@@ -181,8 +182,7 @@ public class StudioRoomSelect : MonoBehaviour
             {
                 if(door.gameObject.name == doorEntered)
                 {
-                    // ChangeDoorState acts on this door and not on the one matched in the loop.
-                    ChangeDoorState(0);
+                    door.ChangeDoorState(0);
                     break;
                 }
             }

@@ -53,7 +53,7 @@ public class SurvivalManager : MonoBehaviour
         {
             AdMobManager.Instance.RequestAds();
             // Ads are only requested with internet and ads not removed. ReloadScene and MainMenu
-            // call Unsubscribe under matching internet checks.
+            // always call Unsubscribe, whatever the connection is by then.
             AdMobManager.Instance.EventInterstitalWatched += ReloadScene;
         }
         // The high score is stored as text, and an empty string means none was saved yet.
@@ -177,6 +177,9 @@ public class SurvivalManager : MonoBehaviour
             if (InternetChecker.Instance.hasInternet)
             {
                 AdMobManager.Instance.HideBannerAd();
+                // Subscribed again, once, in case the connection came after Start.
+                Unsubscribe();
+                AdMobManager.Instance.EventInterstitalWatched += ReloadScene;
                 AdMobManager.Instance.ShowInterstitialAd();
                 gameOverScreen.SetActive(false);
             }
@@ -195,10 +198,10 @@ public class SurvivalManager : MonoBehaviour
     public void MainMenu()
     {
         Time.timeScale = 1;
+        Unsubscribe();
         if (!AdMobManager.Instance.removeAds && InternetChecker.Instance.hasInternet)
         {
             AdMobManager.Instance.HideBannerAd();
-            Unsubscribe();
         }
         InGameMusic.Instance.MainMenu();
         LoadingScreenManager.LoadScene("MainMenu");
@@ -238,10 +241,7 @@ public class SurvivalManager : MonoBehaviour
 
     public void ReloadScene()
     {
-        if (InternetChecker.Instance.hasInternet)
-        {
-            Unsubscribe();
-        }
+        Unsubscribe();
         SceneManager.LoadScene("Survival");
     }
 

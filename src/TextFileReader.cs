@@ -88,8 +88,8 @@ public class TextFileReader{
         for (int i = 0; i < lines.Length; i++)
         {
 
-            //if text is delimited with zero spaces
-            if (lines[i].Length - lines[i].TrimStart(' ').Length == 0)//no spaces
+            //if text is delimited with zero spaces; a blank line is neither key nor value
+            if (lines[i].Length - lines[i].TrimStart(' ').Length == 0 && lines[i].Trim().Length > 0)//no spaces
             {
                 // Whitespace is removed from keys, so "Bob 1" and "Bob1" become the same key.
                 currentKey = Regex.Replace(lines[i], @"\t|\n|\r| ", "");
@@ -104,11 +104,14 @@ public class TextFileReader{
                     temp = Regex.Replace(lines[i], @"\t|\n|\r|", "");
 
                 }
+                else
+                {
+                    // Multi-line text keeps its line as written.
+                    temp = lines[i];
+                }
               
                 
 
-                // Overwrites the regex result above, so values keep their trailing '\r'.
-                temp = lines[i];
                 temp = temp.TrimStart(' ');
 
 
@@ -135,6 +138,11 @@ public class TextFileReader{
                         {
                             maxInstance++;
                         }
+                    }
+                    // A count already taken by another key is stepped past.
+                    while (fileData.ContainsKey(keys[i] + maxInstance.ToString()))
+                    {
+                        maxInstance++;
                     }
                     keys[i] = keys[i] + maxInstance.ToString();
                 }

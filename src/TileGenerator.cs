@@ -173,7 +173,8 @@ public class TileGenerator : MonoBehaviour {
 
     /// <summary>
     /// Widens the middle tile's collider to span the whole block and turns off the rest. Width is
-    /// Count + 0.6 × Count, which is Count × 1.6. For example, 5 tiles give 5 + 3.0 = 8.0.
+    /// Count + 0.6 × Count, which is Count × 1.6. For example, 5 tiles give 5 + 3.0 = 8.0. In an
+    /// even block (the start floor of 8) the collider moves half a tile left, to the block's middle.
     /// tileBlock must hold at least one tile.
     /// </summary>
     void SetColliderBlockSize () {
@@ -192,6 +193,9 @@ public class TileGenerator : MonoBehaviour {
             case 7: // 7 blocks
                 leftover = 4.2f;
                 break;
+            case 8: // the start floor
+                leftover = 4.8f;
+                break;
             case 9: // 9 blocks
                 leftover = 5.4f;
                 break;
@@ -199,6 +203,7 @@ public class TileGenerator : MonoBehaviour {
 
         }
         tileBlock[centerIndex].GetComponent<BoxCollider2D>().size = new Vector2(tileBlock.Count + leftover, 1.6f); // 1.6f setter
+        tileBlock[centerIndex].GetComponent<BoxCollider2D>().offset = new Vector2(blockSize % 2 == 0 ? -0.8f : 0f, 0f);
 
         for (int i = 0; i < tileBlock.Count; i++) {
             if (centerIndex != i) {

@@ -27,7 +27,9 @@ public class WallChecker : MonoBehaviour
 
     private void OnTriggerExit2D(Collider2D other)
     {
-        // Any trigger exit clears touchingWall, including exits from objects that are not walls.
-        touchingWall = false;
+        if(other.transform.tag == "Wall")
+        {
+            touchingWall = false;
+        }
     }
 }

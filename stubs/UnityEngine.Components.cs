@@ -14,10 +14,11 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1f, 1f);
+        public Vector2 offset;
 
         internal bool Overlaps(Vector2 point, float radius)
         {
-            Vector2 centre = transform.position;
+            Vector2 centre = (Vector2)transform.position + offset;
             float dx = Math.Max(Math.Abs(point.x - centre.x) - size.x / 2f, 0f);
             float dy = Math.Max(Math.Abs(point.y - centre.y) - size.y / 2f, 0f);
             return dx * dx + dy * dy <= radius * radius;

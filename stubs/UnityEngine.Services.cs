@@ -152,9 +152,11 @@ namespace UnityEngine
     }
 
     /// <summary>A request answers from the host's network: an error only when it is not reachable.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         public WWW(string url) { }
+
+        public void Dispose() { }
 
         public string error { get { return Host.internetReachability == NetworkReachability.NotReachable ? "Cannot resolve destination host" : null; } }
     }

@@ -139,6 +139,8 @@ public class EnemyHazardTests : GameTest
         Host.TriggerEnter(checker.gameObject, wall);
         Assert.False(checker.wallRightSide);
         Host.TriggerExit(checker.gameObject, Body("Other"));
+        Assert.True(checker.touchingWall);
+        Host.TriggerExit(checker.gameObject, wall);
         Assert.False(checker.touchingWall);
     }
 

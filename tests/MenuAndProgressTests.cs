@@ -187,6 +187,11 @@ public class MenuAndProgressTests : GameTest
         for (int i = 0; i < 10; i++) flow.TicketAcquired();
         Assert.True(PlayerPrefsBool.GetBool("Level11World IsUnlocked"));
         Assert.True(PlayerPrefsBool.GetBool("PlaneTicket"));
+
+        // After the last, ticket-gated level the main menu loads too.
+        Level("Level11World").manager.PlayNextLevel();
+        Host.Frame();
+        Assert.Equal("MainMenu", Host.sceneName);
     }
 
     [Fact]

@@ -124,6 +124,22 @@ public class ModeTests : GameTest
     }
 
     [Fact]
+    public void Endless_AConnectionAfterTheStartStillReloadsAfterTheInterstitial()
+    {
+        Boot();
+        Tap("OpenMenu");
+        Tap("OpenMiniGamesMenu");
+        Endless e = LoadEndless();
+        Host.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Host.Run(6f);
+        e.manager.PlayerDeath();
+        Host.Run(1f);
+        e.manager.RestartLevel();
+        Host.Frame();
+        Assert.Equal(2, Host.log.Count(l => l == "Scene loaded: Endless"));
+    }
+
+    [Fact]
     public void Endless_TilesFloorBlocksAndRecycling()
     {
         Random.InitState(3);
@@ -133,7 +149,8 @@ public class ModeTests : GameTest
         TileManager[] floor = tiles.Where(t => t.transform.position.x < 11.2f).ToArray();
         TileManager[] block = tiles.Where(t => t.transform.position.x >= 11.6f).ToArray();
         Assert.Equal(8, floor.Length);
-        Assert.Equal(8f, floor.Single(t => t.boxCollider.enabled).boxCollider.size.x);
+        Assert.Equal(12.8f, floor.Single(t => t.boxCollider.enabled).boxCollider.size.x, 3);
+        Assert.NotNull(Physics2D.OverlapPoint(new Vector2(-1.7f, -7.3f)));
         Assert.Contains(block.Length, new[] { 3, 5, 7, 9 });
         Assert.Equal(block.Length * 1.6f, block.Single(t => t.boxCollider.enabled).boxCollider.size.x, 3);
 
@@ -300,9 +317,9 @@ public class ModeTests : GameTest
         e.manager.MainMenu();
         Host.Run(1f);
         Text board = Find("LeaderboardText").GetComponent<Text>();
-        Assert.Equal("Leaderboard loading: \nPlayer\t\t\t80\n**unk_friend_7**\t\t\t50", board.text);
+        Assert.Equal("\nPlayer\t\t\t80\n**unk_friend_7**\t\t\t50", board.text);
         Tap("SocialBoard");
-        Assert.Equal("Leaderboard loading: \nPlayer\t\t\t80\n**unk_friend_7**\t\t\t50", board.text);
+        Assert.Equal("\nPlayer\t\t\t80\n**unk_friend_7**\t\t\t50", board.text);
         Tap("ShowLeaderboard");
         Assert.Contains("Leaderboard UI: YOUR_LEADERBOARD_ID", Host.log);
     }

@@ -110,6 +110,8 @@ public class MusicTests : GameTest
         Player.PlayHeadUnGrabbed();
         Host.Frame();
         Assert.InRange(Source.timeSamples, 30 * 44100, 30 * 44100 + 2000);
+        Tap("NextTrack");
+        Assert.Equal(0, Source.timeSamples);
         Player.VolumeHeadGrabbed();
         Find("VolumeScrubber").GetComponent<Slider>().value = 0.4f;
         Host.Frame();

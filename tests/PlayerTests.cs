@@ -58,13 +58,16 @@ public class PlayerTests : GameTest
     {
         Play();
         GameObject ground = Body("Ground", "GroundCollider");
+        GameObject next = Body("NextGround", "GroundCollider");
         GameObject feet = player.transform.GetChild(0).gameObject;
         feet.AddComponent<BoxCollider2D>();
         feet.AddComponent<GroundCheck>();
         Host.Frame();
         Host.TriggerEnter(feet, ground);
-        Assert.True(Controller.isGrounded);
+        Host.TriggerEnter(feet, next);
         Host.TriggerExit(feet, ground);
+        Assert.True(Controller.isGrounded);
+        Host.TriggerExit(feet, next);
         Object.FindObjectOfType<TouchControls>().JumpButtonPressed();
         Assert.Equal(10f, Body2D.velocity.y);
         Assert.True(Controller.jumped);
@@ -78,6 +81,14 @@ public class PlayerTests : GameTest
         Assert.Equal(0f, Body2D.velocity.y);
         Host.TriggerEnter(feet, ground);
         Assert.False(Controller.jumped || Controller.doubleJumped);
+        // Off the edge, two touches begun in one frame on the right half jump once.
+        Host.TriggerExit(feet, ground);
+        Controller.touchJump = true;
+        Host.Touch(new Vector2(1500f, 300f));
+        Host.Touch(new Vector2(1700f, 300f));
+        Host.Frame();
+        Assert.True(Controller.jumped && !Controller.doubleJumped);
+        Body2D.velocity = Vector2.zero;
         Controller.gravityBind = true;
         Controller.Jump();
         Assert.Equal(0f, Body2D.velocity.y);
@@ -135,6 +146,13 @@ public class PlayerTests : GameTest
         Assert.Equal("GO!", timer.text);
         Host.Run(1f);
         Assert.Equal(3.5f * 3.5f, Body2D.velocity.x);
+        GameObject board = Body("Skateboard", "Untagged", player);
+        board.AddComponent<Skateboard>();
+        GameObject road = Body("Road");
+        road.layer = LayerMask.NameToLayer("Grounded");
+        Controller.isGrounded = false;
+        Host.TriggerEnter(board, road);
+        Assert.True(Controller.isGrounded);
         Assert.True(PlayerPrefsBool.GetBool("Level02WorldCountDownPlayed"));
 
         GameObject landed = Body("Obstacle");
@@ -285,7 +303,14 @@ public class PlayerTests : GameTest
         Host.TriggerEnter(boost, player);
         Host.Frame();
         Assert.Equal(4f, Controller.moveSpeed);
-        Host.Run(1.6f);
+        Assert.False(boost);
+        Host.Run(1f);
+        boost = Body("SpeedBoostPickup");
+        boost.AddComponent<SpeedBoostPickup>();
+        Host.TriggerEnter(boost, player);
+        Host.Run(1f);
+        Assert.Equal(4f, Controller.moveSpeed);
+        Host.Run(0.6f);
         Assert.Equal(2f, Controller.moveSpeed);
         Assert.Null(player.GetComponent<SpeedBoost>());
     }

@@ -103,6 +103,11 @@ public class StoryLevelTests : GameTest
         Assert.True(s.manager.levelComplete.GetComponent<AudioSource>().isPlaying);
         Assert.True(PlayerPrefsBool.GetBool("Level03WorldTicket"));
         Assert.True(PlayerPrefsBool.GetBool("Track 03"));
+        MusicPlayer iPod = Find("IPlayerOriginal").GetComponent<MusicPlayer>();
+        iPod.IPlayerStatus();
+        Tap("TrackButton03");
+        Assert.True(InGameMusic.Instance.iPlayerInUse);
+        iPod.IPlayerStatus();
         Host.Frame();
         Assert.False(ticket);
 

@@ -73,6 +73,10 @@ public class StudioAndTextTests : GameTest
         Assert.Equal(new[] { "Bob", "Ann", "Bob1" }, reader.fileData.Keys);
         Assert.Equal("Hi Bob", reader.fileData["Ann"]);
         Assert.Equal("Bye", reader.fileData["Bob1"]);
+
+        reader = Read("Bob\n  Hello\n\nAnn\n  Hi\n", false);
+        Assert.Equal(new[] { "Bob", "Ann" }, reader.fileData.Keys);
+        Assert.Equal("Hi", reader.fileData["Ann"]);
     }
 
     [Fact]
